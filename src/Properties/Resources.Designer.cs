@@ -1,0 +1,77 @@
+namespace IrPhotoServ.Properties {
+    /// <summary>
+    ///   ローカライズなどに使用する、型指定されたリソース クラスです。
+    /// </summary>
+    // このクラスは StronglyTypedResourceBuilder クラスが ResGen
+    // または Visual Studio のようなツールを使用して自動生成されました。
+    // メンバーを追加または削除するには、.ResX ファイルを編集して、/str オプションと共に
+    // ResGen を実行し直すか、または VS プロジェクトをビルドし直します。
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "2.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class Resources {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+        internal Resources() {
+        }
+        
+        /// <summary>
+        ///   このクラスで使用されているキャッシュされた ResourceManager インスタンスを返します。
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("IrPhotoServ.Properties.Resources", typeof(Resources).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        
+        /// <summary>
+        ///   厳密に型指定されたこのリソース クラスを使用して、すべての資源検索に対し現在のスレッドの CurrentUICulture
+        ///   プロパティをオーバーライドします。
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+        
+        /// <summary>
+        ///   .Bluetoothサーバー起動に失敗しました。他のアプリでBluetoothを使用している可能性があります。 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string BTSVR_START_ERROR {
+            get {
+                return ResourceManager.GetString("BTSVR_START_ERROR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   .IrDAサーバー起動に失敗しました。他のアプリでIrDAを使用している可能性があります。 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string IRSVR_START_ERROR {
+            get {
+                return ResourceManager.GetString("IRSVR_START_ERROR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   .ライセンスキーの作成に失敗しました に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string LICENSE_ERROR {
+            get {
+                return ResourceManager.GetString("LICENSE_ERROR", resourceCulture);
+            }
+        }
+    }
+}
