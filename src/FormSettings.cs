@@ -645,10 +645,10 @@ namespace IrPhotoServ
             // Config instance.
             cfg.WriteRegistry();
 
-            this.DialogResult = System.Windows.Forms.DialogResult.OK;
-            // Must be cleared before Close, or FormSettings_FormClosing cancels the close on the
-            // first run.
+            // Must be cleared before DialogResult is set (Mono raises FormClosing at once), or
+            // FormSettings_FormClosing cancels the close on the first run.
             m_bAtFirst = false;
+            this.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.Close();
         }
 

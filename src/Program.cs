@@ -198,10 +198,11 @@ namespace IrPhotoServ
                     }
                 }
             }
-            catch (InvalidOperationException e)
+            catch (Exception e) when (e is InvalidOperationException || e is NotImplementedException)
             {
                 // InvalidOperationException is what ServiceController raises when the service does
-                // not exist on the machine.
+                // not exist on the machine; Mono, with no service manager, raises
+                // NotImplementedException, which counts the same.
                 OutputDebugLog("Program.cs", 212, e.Message);
             }
             return true;
