@@ -980,11 +980,12 @@ namespace IrPhotoServ
 			//ファイル名のみを抽出
 			string szFile = System.IO.Path.GetFileName(szFullPath);
 
-			//画像をファイルからロードする
-			using (Image imageOrigin = Image.FromFile(szFullPath))
+			//画像をファイルからロードする（Mono の GDI+ は '\' 区切りのパスを開けないため、ストリーム経由）
+			using (System.IO.FileStream fs = System.IO.File.OpenRead(szFullPath))
+			using (Image imageOrigin = Image.FromStream(fs))
 			{
-				//画像のサムネイルを作成する
-				using (Image thumb = CreateThumnail(imageOrigin))
+				//画像のサムネイルを作成する（Mono の画像一覧は追加時に複製しないので、破棄せず渡す）
+				Image thumb = CreateThumnail(imageOrigin);
 				{
 					//サムネイルを、リスト・ビュー用の画像一覧に登録する
 					imageListThumb.Images.Add(szFile, thumb);

@@ -47,7 +47,10 @@ namespace IrPhotoServ.classes
                 FileInfo fi = new FileInfo(szJpegFile);
                 m_nByteSize = fi.Length;
 
-                using (Bitmap target = new Bitmap(szJpegFile)) {
+                // Read through a FileStream: Mono's GDI+ takes a path as it stands, and MONO_IOMAP
+                // maps the backslashes of the program's paths for the file classes only.
+                using (FileStream fsExif = new FileStream(szJpegFile, FileMode.Open, FileAccess.Read))
+                using (Bitmap target = new Bitmap(fsExif)) {
                     foreach (PropertyItem prop in target.PropertyItems) {
                         // EXIF type 2 is ASCII text ending in NUL, which is why the NUL characters
                         // are trimmed below.
@@ -113,7 +116,7 @@ namespace IrPhotoServ.classes
                 }
                 // ファイルを読み込む他の方法ありがとです。
                 using (FileStream fs = new FileStream(szJpegFile, FileMode.Open, FileAccess.Read)) {
-                    // Loading from a stream rather than the path; Bitmap(path) above is disposed
+                    // Loading from a stream rather than the path; the Bitmap above is disposed
                     // straight away, so it holds no lock on the file.
                     m_image = Image.FromStream(fs);
                     fs.Close();
