@@ -850,6 +850,10 @@ namespace IrPhotoServ
 						SessionStatus = SESSION_STATE.RECEIVING;
 						break;
 					case WM_OPEN:	//写真ファイルの受信準備
+						//Mono はマウスの進入 (WM_MOUSE_ENTER) を同じ 0x0401 で送る。その wParam は
+						//直前のメッセージの残り (多くは 0) なので、サイズ 0 の通知は受信準備とみなさない
+						if (m.WParam == IntPtr.Zero) break;
+
 						//ウィンドウを開く
 						menuItemOpen_Click(null, null);
 

@@ -31,7 +31,7 @@
 
 #define CHUNK_BYTES  4096
 #define CHUNK_PAUSE  (100 * 1000)      /* usec: 回線が遅いので転送を目で追える */
-#define OPEN_PAUSE   (500 * 1000)      /* usec: WM_OPEN で開いた画面の表示を待つ */
+#define OPEN_PAUSE   (1500 * 1000)
 #define POLL_PAUSE   (300 * 1000)
 #define NAME_SLOTS   64
 #define NAME_BYTES   1024
@@ -150,6 +150,12 @@ static void Post(Display *dpy, long msg, long wParam, long lParam)
     ev.xclient.data.l[2] = wParam;
     ev.xclient.data.l[3] = lParam;
     XSendEvent(dpy, m_hWnd, False, NoEventMask, &ev);
+    /* Mono は自前の WM_MOUSE_ENTER (= WM_OPEN の番号) に直前の wParam を残すので、
+       WM_NULL で 0 に戻しておく (FormDataLink は wParam 0 の WM_OPEN を無視する) */
+    ev.xclient.data.l[1] = 0;
+    ev.xclient.data.l[2] = 0;
+    ev.xclient.data.l[3] = 0;
+    XSendEvent(dpy, m_hWnd, False, NoEventMask, &ev);
     XFlush(dpy);
 }
 
@@ -168,8 +174,18 @@ static int Receive(Display *dpy, const char *name)
     snprintf(dst, sizeof(dst), "%s/%s", m_szJpegPath, name);
     snprintf(part, sizeof(part), "%s.part", dst);     /* 受信中は *.jpg に見えない名前で書く */
     if (stat(src, &st) != 0) return 0;
+    XWindowAttributes attr;
+    int bShown = XGetWindowAttributes(dpy, m_hWnd, &attr) && attr.map_state == IsViewable;
     Post(dpy, WM_OPEN, (long)st.st_size, 0);
-    usleep(OPEN_PAUSE);
+    /* WM_OPEN は隠れた画面を開く。Mono は表示の途中でも届いたメッセージを処理するので、
+       表示が落ち着くのを待ってから続ける */
+    for (int i = 0; !bShown && i < 100 && m_bRunning; i++) {
+        if (XGetWindowAttributes(dpy, m_hWnd, &attr) && attr.map_state == IsViewable) {
+            usleep(OPEN_PAUSE);
+            break;
+        }
+        usleep(100 * 1000);
+    }
 
     FILE *in = fopen(src, "rb");
     if (in == NULL) return 0;
