@@ -538,6 +538,8 @@ namespace IrPhotoServ
                     grpProfile.Tag = rdoBIP.Name;
                 }
 
+            this.txtIrPassword.Text = cfg.IrPassword;
+
             this.chkSplash.Checked = cfg.IsSplash;
             this.chkSplash.Tag = cfg.IsSplash;
 
@@ -632,6 +634,7 @@ namespace IrPhotoServ
                     cfg.Profile = IrPhotoServ.classes.Config.COMM_PROFILE.BIP;
                 }
 
+            cfg.IrPassword = this.txtIrPassword.Text;
             cfg.IsSplash = this.chkSplash.Checked;
             cfg.IsTraceLog = this.chkTraceLog.Checked;
             cfg.IsErrorLog = this.chkErrorLog.Checked;

@@ -322,6 +322,12 @@ namespace IrPhotoServ.classes
                 SetValue(VALUE_NAME_INTERFACE, _szInterface);
             }
 
+            buf = GetValue(VALUE_NAME_PASSWORD);
+            if (IrPassword != buf)
+            {
+                SetValue(VALUE_NAME_PASSWORD, IrPassword);
+            }
+
             buf = GetValue(VALUE_NAME_PROFILE);
             if (_szProfile != buf)
             {
