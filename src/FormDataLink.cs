@@ -984,9 +984,8 @@ namespace IrPhotoServ
 			//ファイル名のみを抽出
 			string szFile = System.IO.Path.GetFileName(szFullPath);
 
-			//画像をファイルからロードする（Mono の GDI+ は '\' 区切りのパスを開けないため、ストリーム経由）
-			using (System.IO.FileStream fs = System.IO.File.OpenRead(szFullPath))
-			using (Image imageOrigin = Image.FromStream(fs))
+			//画像をファイルからロードする（GDI+ にはパスの区切りを実行環境のものにして渡す）
+			using (Image imageOrigin = Image.FromFile(szFullPath.Replace('\\', System.IO.Path.DirectorySeparatorChar)))
 			{
 				//画像のサムネイルを作成する（Mono の画像一覧は追加時に複製しないので、破棄せず渡す）
 				Image thumb = CreateThumnail(imageOrigin);

@@ -47,10 +47,9 @@ namespace IrPhotoServ.classes
                 FileInfo fi = new FileInfo(szJpegFile);
                 m_nByteSize = fi.Length;
 
-                // Read through a FileStream: Mono's GDI+ takes a path as it stands, and MONO_IOMAP
-                // maps the backslashes of the program's paths for the file classes only.
-                using (FileStream fsExif = new FileStream(szJpegFile, FileMode.Open, FileAccess.Read))
-                using (Bitmap target = new Bitmap(fsExif)) {
+                // GDI+ takes the path as it stands (Mono's MONO_IOMAP maps '\' for the file
+                // classes only), so the separators are made the platform's own for it.
+                using (Bitmap target = new Bitmap(szJpegFile.Replace('\\', Path.DirectorySeparatorChar))) {
                     foreach (PropertyItem prop in target.PropertyItems) {
                         // EXIF type 2 is ASCII text ending in NUL, which is why the NUL characters
                         // are trimmed below.
@@ -116,7 +115,7 @@ namespace IrPhotoServ.classes
                 }
                 // ファイルを読み込む他の方法ありがとです。
                 using (FileStream fs = new FileStream(szJpegFile, FileMode.Open, FileAccess.Read)) {
-                    // Loading from a stream rather than the path; the Bitmap above is disposed
+                    // Loading from a stream rather than the path; Bitmap(path) above is disposed
                     // straight away, so it holds no lock on the file.
                     m_image = Image.FromStream(fs);
                     fs.Close();
