@@ -546,6 +546,9 @@ namespace IrPhotoServ
 			// Must be set before Application.Exit so FormClosing does not cancel the close.
 			m_bImmediate = true;
 
+			//先に自分を閉じて FormClosed で状態を記憶する（Mono の Application.Exit は FormClosed を出さない）
+			Close();
+
 			//アプリケーション終了
 			Application.Exit();
 		}
