@@ -209,6 +209,9 @@ static int Receive(Display *dpy, const char *name)
         return 0;
     }
 
+    char line[8300];
+    snprintf(line, sizeof(line), "%s received (%ld bytes)", name, total);
+    WriteLog(&m_bTrace, "trace", "Receive", 0, line);
     char *slot = m_pNames + (m_nNameSlot++ % NAME_SLOTS) * NAME_BYTES;
     snprintf(slot, NAME_BYTES, "%s", name);
     Post(dpy, WM_ADD_IMAGE, 0, (long)(intptr_t)slot);
@@ -237,6 +240,7 @@ static void *Watch(void *arg)
             }
             if (!Receive(dpy, ent->d_name)) {
                 nEnd = -1;
+                WriteLog(&m_bError, "error", "Receive", -1, ent->d_name);
                 /* 読めない写真は受信箱から外し、同じ失敗を繰り返さない */
                 char bad[8300];
                 snprintf(bad, sizeof(bad), "%s.failed", src);
@@ -245,7 +249,10 @@ static void *Watch(void *arg)
             }
         }
         if (dir != NULL) closedir(dir);
-        if (bSession) Post(dpy, WM_END, nEnd, 0);
+        if (bSession) {
+            Post(dpy, WM_END, nEnd, 0);
+            WriteLog(&m_bTrace, "trace", "Session", nEnd, "end");
+        }
         usleep(POLL_PAUSE);
     }
     XCloseDisplay(dpy);
