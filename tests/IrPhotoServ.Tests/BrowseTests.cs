@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using IrPhotoServ.classes;
 using Xunit;
@@ -168,9 +167,8 @@ namespace IrPhotoServ.Tests
                 info.RedirectStandardOutput = true;
                 using (Process xclip = Process.Start(info))
                 {
-                    Task<string> targets = xclip.StandardOutput.ReadToEndAsync();
                     while (!xclip.WaitForExit(50)) Application.DoEvents();
-                    Assert.Contains("PIXMAP", targets.Result);
+                    Assert.Contains("PIXMAP", xclip.StandardOutput.ReadToEnd());
                 }
             }
         }
