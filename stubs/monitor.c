@@ -7,7 +7,7 @@
  * (Mono では $HOME/.mono/registry/.../values.xml) から読む。
  * Mono の X11 ドライバには "_SWF_PostMessageAtom" の ClientMessage でメッセージを送る。
  */
-#include <X11/Xlib.h>
+#include "swfpost.h"
 #include <ctype.h>
 #include <dirent.h>
 #include <errno.h>
@@ -139,23 +139,10 @@ int16_t GetGlobalDllError(void) { return 0; }
 
 static void Post(Display *dpy, long msg, long wParam, long lParam)
 {
-    XEvent ev;
-    memset(&ev, 0, sizeof(ev));
-    ev.xclient.type = ClientMessage;
-    ev.xclient.window = m_hWnd;
-    ev.xclient.message_type = XInternAtom(dpy, "_SWF_PostMessageAtom", False);
-    ev.xclient.format = 32;
-    ev.xclient.data.l[0] = (long)m_hWnd;
-    ev.xclient.data.l[1] = msg;
-    ev.xclient.data.l[2] = wParam;
-    ev.xclient.data.l[3] = lParam;
-    XSendEvent(dpy, m_hWnd, False, NoEventMask, &ev);
+    SwfPostMessage(dpy, m_hWnd, msg, wParam, lParam);
     /* Mono は自前の WM_MOUSE_ENTER (= WM_OPEN の番号) に直前の wParam を残すので、
        WM_NULL で 0 に戻しておく (FormDataLink は wParam 0 の WM_OPEN を無視する) */
-    ev.xclient.data.l[1] = 0;
-    ev.xclient.data.l[2] = 0;
-    ev.xclient.data.l[3] = 0;
-    XSendEvent(dpy, m_hWnd, False, NoEventMask, &ev);
+    SwfPostMessage(dpy, m_hWnd, 0, 0, 0);
     XFlush(dpy);
 }
 
@@ -166,17 +153,15 @@ static int IsJpeg(const char *name)
 }
 
 /* 1 枚を写す。読み切れなければ 0 */
-static int Receive(Display *dpy, const char *name)
+static int Receive(Display *dpy, const char *name, long size)
 {
     char src[8192], dst[8192], part[8200];
-    struct stat st;
     snprintf(src, sizeof(src), "%s/%s", m_szInbox, name);
     snprintf(dst, sizeof(dst), "%s/%s", m_szJpegPath, name);
     snprintf(part, sizeof(part), "%s.part", dst);     /* 受信中は *.jpg に見えない名前で書く */
-    if (stat(src, &st) != 0) return 0;
     XWindowAttributes attr;
     int bShown = XGetWindowAttributes(dpy, m_hWnd, &attr) && attr.map_state == IsViewable;
-    Post(dpy, WM_OPEN, (long)st.st_size, 0);
+    Post(dpy, WM_OPEN, size, 0);
     /* WM_OPEN は隠れた画面を開く。Mono は表示の途中でも届いたメッセージを処理するので、
        表示が落ち着くのを待ってから続ける */
     for (int i = 0; !bShown && i < 100 && m_bRunning; i++) {
@@ -195,7 +180,7 @@ static int Receive(Display *dpy, const char *name)
     char buf[CHUNK_BYTES];
     long total = 0;
     size_t n;
-    while (m_bRunning && total < (long)st.st_size && (n = fread(buf, 1, sizeof(buf), in)) > 0) {
+    while (m_bRunning && total < size && (n = fread(buf, 1, sizeof(buf), in)) > 0) {
         fwrite(buf, 1, n, out);
         total += (long)n;
         Post(dpy, WM_PROGRESS, total, 0);
@@ -204,7 +189,7 @@ static int Receive(Display *dpy, const char *name)
     int bError = ferror(in);
     fclose(in);
     fclose(out);
-    if (bError || total < (long)st.st_size || rename(part, dst) != 0) {
+    if (bError || total < size || rename(part, dst) != 0) {
         unlink(part);
         return 0;
     }
@@ -238,7 +223,7 @@ static void *Watch(void *arg)
                 Post(dpy, WM_BEGIN, 0, 0);
                 bSession = 1;
             }
-            if (!Receive(dpy, ent->d_name)) {
+            if (!Receive(dpy, ent->d_name, (long)st.st_size)) {
                 nEnd = -1;
                 WriteLog(&m_bError, "error", "Receive", -1, ent->d_name);
                 /* 読めない写真は受信箱から外し、同じ失敗を繰り返さない */
