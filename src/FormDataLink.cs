@@ -853,9 +853,9 @@ namespace IrPhotoServ
 						SessionStatus = SESSION_STATE.RECEIVING;
 						break;
 					case WM_OPEN:	//写真ファイルの受信準備
-						//Mono はマウスの進入 (WM_MOUSE_ENTER) を同じ 0x0401 で送る。その wParam は
-						//直前のメッセージの残り (多くは 0) なので、サイズ 0 の通知は受信準備とみなさない
-						if (m.WParam == IntPtr.Zero) break;
+						//Mono はマウスの進入 (WM_MOUSE_ENTER) を同じ 0x0401 で、直前のメッセージの wParam を
+						//残したまま送る。受信中でないときとサイズが 0 以下のときは受信準備とみなさない
+						if (SessionStatus != SESSION_STATE.RECEIVING || (int)m.WParam <= 0) break;
 
 						//ウィンドウを開く
 						menuItemOpen_Click(null, null);

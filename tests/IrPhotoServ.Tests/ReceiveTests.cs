@@ -65,5 +65,28 @@ namespace IrPhotoServ.Tests
                 Assert.Equal(FormDataLink.SESSION_STATE.CONNECTED, form.SessionStatus);
             }
         }
+
+        [Fact]
+        public void MonosMouseEnterAfterASessionIsNoPhoto()
+        {
+            Ui.PictureFolder();
+            using (FormDataLink form = new FormDataLink())
+            {
+                Ui.Send(form, WM_BEGIN, 0, IntPtr.Zero);
+                Ui.Send(form, WM_END, 0, IntPtr.Zero);
+                string total = form.statusBar.Items["statusLabelBo"].Text;
+
+                // Mono のマウス進入は 0x0401 で、前のメッセージの wParam (負にも正にもなる) を残して来る
+                var texts = Ui.Answer(() =>
+                {
+                    Ui.Send(form, WM_OPEN, -229134768, IntPtr.Zero);
+                    Ui.Send(form, WM_OPEN, 229134768, IntPtr.Zero);
+                });
+
+                Assert.Empty(texts);
+                Assert.False(form.Visible);
+                Assert.Equal(total, form.statusBar.Items["statusLabelBo"].Text);
+            }
+        }
     }
 }

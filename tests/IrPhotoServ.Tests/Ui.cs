@@ -73,7 +73,8 @@ namespace IrPhotoServ.Tests
 
         /// <summary>
         /// action が開くモーダル画面 (メッセージボックスや設定画面) に、steps を順に一つずつ当てる。
-        /// step は画面を操作できたら true を返す。戻り値は応答したメッセージボックスの本文。
+        /// step は画面を操作できたら true を返す。戻り値は応答したメッセージボックスと、
+        /// 応答する step の無いまま閉じたメッセージボックスの本文。
         /// </summary>
         public static List<string> Answer(Action action, params Func<Form, bool>[] steps)
         {
@@ -88,14 +89,16 @@ namespace IrPhotoServ.Tests
                     foreach (Form form in new List<Form>(OpenForms()))
                     {
                         if (!form.Modal || !form.Visible) continue;
-                        if (DateTime.Now > limit)
+                        FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        if (next >= steps.Length || DateTime.Now > limit)
                         {
-                            form.Close();   // 応答できない画面で止まらないように
+                            // 求めていない画面や応答できない画面で止まらないように閉じる（本文は返す）
+                            if (text != null) texts.Add((string)text.GetValue(form));
+                            form.Close();
                         }
-                        else if (next < steps.Length && steps[next](form))
+                        else if (steps[next](form))
                         {
                             next++;
-                            FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                             if (text != null) texts.Add((string)text.GetValue(form));
                         }
                         return;
