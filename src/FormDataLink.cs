@@ -765,13 +765,14 @@ namespace IrPhotoServ
 			}
 		}
 		/// <summary>
-		/// With the root selected the list is visible, so the list delete is used. Otherwise the
-		/// tree delete is used.
+		/// With the root or no node selected the list is visible, so the list delete is used.
+		/// Otherwise the tree delete is used.
 		/// </summary>
 		void toolItemDel_Click(object sender, EventArgs e)		//削除（主ウインドウ）
 		{
-			//表示可能パネルに応じて処理を分ける
-			if (treeView.SelectedNode.Name == "rootNode")
+			//表示可能パネルに応じて処理を分ける（Mono の TreeView は自分ではノードを選択しないので、
+			//未選択のときはリスト・ビューが表示されている）
+			if (treeView.SelectedNode == null || treeView.SelectedNode.Name == "rootNode")
 			{
 				ctxListItemDel_Click(sender, e);
 			}

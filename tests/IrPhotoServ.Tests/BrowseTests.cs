@@ -152,6 +152,23 @@ namespace IrPhotoServ.Tests
         }
 
         [Fact]
+        public void DeleteWithNoNodeSelectedDeletesTheSelectedThumbnail()
+        {
+            string dir = Ui.PictureFolder("photo1.jpg", "photo2.jpeg");
+            using (FormDataLink form = Ui.ShowMainForm())
+            {
+                // Mono の TreeView は自分ではノードを選択しない
+                Assert.Null(Ui.Find<TreeView>(form, "treeView").SelectedNode);
+                Ui.Find<ListView>(form, "listView").Items["photo1.jpg"].Selected = true;
+
+                var texts = Ui.Answer(() => Ui.Tool(form, "toolItemDel").PerformClick(), Ui.Press("Yes"));
+                Assert.Equal(new[] { "選択されたファイルをすべて削除します。\nよろしいですか？" }, texts);
+                Assert.Equal(new[] { "photo2.jpeg" }, Names(form));
+                Assert.False(File.Exists(Path.Combine(dir, "photo1.jpg")));
+            }
+        }
+
+        [Fact]
         public void ShownPhotoIsCopiedToTheClipboard()
         {
             Ui.PictureFolder("photo1.jpg");
