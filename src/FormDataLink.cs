@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
@@ -121,6 +122,9 @@ namespace IrPhotoServ
 		public FormDataLink()
 		{
 			InitializeComponent();
+
+			//Mono の PictureBox はダブルバッファのとき、等倍の画像が全体を覆うと何も描かない（原寸で空になる）
+			typeof(Control).GetProperty("DoubleBuffered", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(pictureJpeg, false, null);
 
 			Config config = Config.GetInstance();
 
