@@ -668,9 +668,10 @@ namespace IrPhotoServ
 			//マイピクチャディレクトリの取得
 			Config ofStore = Config.GetInstance();
 
-			//ディレクトリを指定して、ファイル名をすべて取得
-			string[] filesJpg = System.IO.Directory.GetFiles(ofStore.JpegPath, "*.jpg", System.IO.SearchOption.AllDirectories);
-			string[] filesJpeg = System.IO.Directory.GetFiles(ofStore.JpegPath, "*.jpeg", System.IO.SearchOption.AllDirectories);
+			//ディレクトリを指定して、ファイル名をすべて取得（フォルダが無いときは写真も無い。受信時に作られる）
+			bool bExists = System.IO.Directory.Exists(ofStore.JpegPath);
+			string[] filesJpg = bExists ? System.IO.Directory.GetFiles(ofStore.JpegPath, "*.jpg", System.IO.SearchOption.AllDirectories) : new string[0];
+			string[] filesJpeg = bExists ? System.IO.Directory.GetFiles(ofStore.JpegPath, "*.jpeg", System.IO.SearchOption.AllDirectories) : new string[0];
 
 			List<string> files = new List<string>(filesJpg.Length + filesJpeg.Length);
 			files.AddRange(filesJpg);
@@ -993,7 +994,17 @@ namespace IrPhotoServ
 			string szFile = System.IO.Path.GetFileName(szFullPath);
 
 			//画像をファイルからロードする（GDI+ にはパスの区切りを実行環境のものにして渡す）
-			using (Image imageOrigin = Image.FromFile(szFullPath.Replace('\\', System.IO.Path.DirectorySeparatorChar)))
+			Image imageOrigin;
+			try
+			{
+				imageOrigin = Image.FromFile(szFullPath.Replace('\\', System.IO.Path.DirectorySeparatorChar));
+			}
+			catch (OutOfMemoryException)
+			{
+				//GDI+ は読めない画像（壊れた JPEG）をこの例外で知らせる。サムネイルは作らない
+				return;
+			}
+			using (imageOrigin)
 			{
 				//画像のサムネイルを作成する（Mono の画像一覧は追加時に複製しないので、破棄せず渡す）
 				Image thumb = CreateThumnail(imageOrigin);

@@ -33,18 +33,26 @@ namespace IrPhotoServ.Tests
         {
             string dir = Ui.PictureFolder("photo1.jpg", "sub/photo2.jpeg");
             File.WriteAllText(Path.Combine(dir, "note.txt"), "not a photo");
+            File.WriteAllText(Path.Combine(dir, "broken.jpg"), "not a jpeg");
             using (FormDataLink form = Ui.ShowMainForm())
             {
-                Assert.Equal(new[] { "photo1.jpg", "photo2.jpeg" }, Names(form));
+                // 読めない JPEG はサムネイルにならず (ノードは選ぶと外れる)、残りの写真は並ぶ
+                Assert.Equal(new[] { "broken.jpg", "photo1.jpg", "photo2.jpeg" }, Names(form));
                 Assert.Equal(2, Ui.Find<ListView>(form, "listView").Items.Count);
 
                 File.Copy(Path.Combine(Ui.Data, "photo1.jpg"), Path.Combine(dir, "sub", "photo3.jpg"));
                 File.Delete(Path.Combine(dir, "photo1.jpg"));
                 Ui.Tool(form, "toolItemReflesh").PerformClick();
 
-                Assert.Equal(new[] { "photo2.jpeg", "photo3.jpg" }, Names(form));
+                Assert.Equal(new[] { "broken.jpg", "photo2.jpeg", "photo3.jpg" }, Names(form));
                 Assert.Equal(new[] { "photo2.jpeg", "photo3.jpg" },
                     Ui.Find<ListView>(form, "listView").Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(n => n).ToArray());
+
+                // 写真フォルダが無いときは、写真の無い一覧になる
+                Directory.Delete(dir, true);
+                Ui.Tool(form, "toolItemReflesh").PerformClick();
+                Assert.Empty(Names(form));
+                Assert.Empty(Ui.Find<ListView>(form, "listView").Items);
             }
         }
 
