@@ -362,8 +362,14 @@ namespace IrPhotoServ
 			panelPicture.Focus();
 		}
 
-		void pictureJpeg_MouseDown(object sender, MouseEventArgs e)
+		void pictureJpeg_MouseMove(object sender, MouseEventArgs e)
 		{
+			//左ボタンを押したまま動かしたときだけドラッグする（押すだけならクリックと右クリックのメニューが働く）
+			if (e.Button != MouseButtons.Left)
+			{
+				return;
+			}
+
 			//ドラッグ＆ドロップの実行
 			pictureJpeg.DoDragDrop(pictureJpeg.Image, DragDropEffects.All);
 		}
@@ -1346,7 +1352,7 @@ namespace IrPhotoServ
 			pictureJpeg.TabIndex = 1;
 			pictureJpeg.TabStop = false;
 			pictureJpeg.Click += new EventHandler(pictureJpeg_Click);
-			pictureJpeg.MouseDown += new MouseEventHandler(pictureJpeg_MouseDown);
+			pictureJpeg.MouseMove += new MouseEventHandler(pictureJpeg_MouseMove);
 			//
 			// listView
 			//

@@ -177,6 +177,25 @@ namespace IrPhotoServ.Tests
         }
 
         [Fact]
+        public void ClickOnThePictureFocusesItAndRightClickOpensItsMenu()
+        {
+            Ui.PictureFolder("photo1.jpg");
+            using (FormDataLink form = Ui.ShowMainForm())
+            {
+                Select(form, "photo1.jpg");
+                PictureBox picture = Ui.Find<PictureBox>(form, "pictureJpeg");
+                Point point = picture.PointToScreen(new Point(10, 10));
+
+                Ui.Xdotool(string.Format("mousemove {0} {1} click 1", point.X, point.Y));
+                Assert.True(Ui.Find<Panel>(form, "panelPicture").Focused);
+
+                Ui.Xdotool("click 3");
+                Assert.True(picture.ContextMenuStrip.Visible);
+                picture.ContextMenuStrip.Close();
+            }
+        }
+
+        [Fact]
         public void ShownPhotoIsCopiedToTheClipboard()
         {
             Ui.PictureFolder("photo1.jpg");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -109,6 +110,19 @@ namespace IrPhotoServ.Tests
             }
             Assert.Equal(steps.Length, next);
             return texts;
+        }
+
+        /// <summary>利用者のマウス操作を xdotool で X に送り、届いたイベントを処理する</summary>
+        public static void Xdotool(string args)
+        {
+            using (Process xdotool = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false }))
+            {
+                while (!xdotool.WaitForExit(50)) Application.DoEvents();
+            }
+            for (DateTime until = DateTime.Now.AddMilliseconds(500); DateTime.Now < until; System.Threading.Thread.Sleep(10))
+            {
+                Application.DoEvents();
+            }
         }
 
         /// <summary>画面の中の、その文字のボタンを押す</summary>
