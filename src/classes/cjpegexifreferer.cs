@@ -82,8 +82,8 @@ namespace IrPhotoServ.classes
                                     if (string.IsNullOrEmpty(szBuf) == false)
                                     {
                                         // EXIF dates look like "2010:05:01 12:00:00"; the first 10
-                                        // characters become "2010/05/01".
-                                        szBuf = szBuf.Substring(0, 10).Replace(':', '/');
+                                        // characters (or all of a shorter text) become "2010/05/01".
+                                        szBuf = szBuf.Substring(0, Math.Min(10, szBuf.Length)).Replace(':', '/');
                                         m_szPhotoDay = szBuf;
                                     }
                                     break;
@@ -116,8 +116,11 @@ namespace IrPhotoServ.classes
                 // ファイルを読み込む他の方法ありがとです。
                 using (FileStream fs = new FileStream(szJpegFile, FileMode.Open, FileAccess.Read)) {
                     // Loading from a stream rather than the path; Bitmap(path) above is disposed
-                    // straight away, so it holds no lock on the file.
-                    m_image = Image.FromStream(fs);
+                    // straight away, so it holds no lock on the file. The Image keeps reading the
+                    // stream it came from, so it gets an in-memory copy that is never closed.
+                    MemoryStream ms = new MemoryStream();
+                    fs.CopyTo(ms);
+                    m_image = Image.FromStream(ms);
                     fs.Close();
                 }
             }
