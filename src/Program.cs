@@ -183,6 +183,7 @@ namespace IrPhotoServ
         static bool IrMonitorService_Stop()
         {
             string serviceName = "irmon";
+            bool bStopping = false;
             try
             {
                 using (ServiceController service = new ServiceController(serviceName))
@@ -190,6 +191,7 @@ namespace IrPhotoServ
                     // Only a running service is stopped; a stopped one is left as it is.
                     if (service.Status == ServiceControllerStatus.Running)
                     {
+                        bStopping = true;
                         service.Stop();
                         service.Refresh();
                         // Waits with no timeout until the service reports Stopped, so IrDA is free
@@ -202,8 +204,10 @@ namespace IrPhotoServ
             {
                 // InvalidOperationException is what ServiceController raises when the service does
                 // not exist on the machine; Mono, with no service manager, raises
-                // NotImplementedException, which counts the same.
+                // NotImplementedException, which counts the same. Stop raises
+                // InvalidOperationException too when it fails (e.g. no rights): that is a failure.
                 OutputDebugLog("Program.cs", 212, e.Message);
+                if (bStopping) return false;
             }
             return true;
         }
