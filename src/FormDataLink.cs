@@ -670,6 +670,7 @@ namespace IrPhotoServ
 			//すべての項目を削除
 			treeView.Nodes["rootNode"].Nodes.Clear();
 			listView.Items.Clear();
+			imageListThumb.Images.Clear();
 
 			//マイピクチャディレクトリの取得
 			Config ofStore = Config.GetInstance();
@@ -1051,7 +1052,7 @@ namespace IrPhotoServ
 			using (Graphics graph = Graphics.FromImage(bitmapThumb))
 			{
 				//サムネイルのリセット
-				graph.FillRectangle(new SolidBrush(Color.Ivory), 0, 0, iThumWidth, iThumHeight);
+				graph.FillRectangle(Brushes.Ivory, 0, 0, iThumWidth, iThumHeight);
 
 				//縮小適用率を算出して、縦横比率を維持する
 				float fScaleWidth = (float)iThumWidth / (float)image.Width;
