@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -186,10 +185,13 @@ namespace IrPhotoServ.Tests
                 PictureBox picture = Ui.Find<PictureBox>(form, "pictureJpeg");
                 Point point = picture.PointToScreen(new Point(10, 10));
 
-                Ui.Xdotool(string.Format("mousemove {0} {1} click 1", point.X, point.Y));
-                Assert.True(Ui.Find<Panel>(form, "panelPicture").Focused);
+                Panel panel = Ui.Find<Panel>(form, "panelPicture");
+                Ui.Run("xdotool", string.Format("mousemove {0} {1} click 1", point.X, point.Y));
+                Ui.WaitFor(() => panel.Focused);
+                Assert.True(panel.Focused);
 
-                Ui.Xdotool("click 3");
+                Ui.Run("xdotool", "click 3");
+                Ui.WaitFor(() => picture.ContextMenuStrip.Visible);
                 Assert.True(picture.ContextMenuStrip.Visible);
                 picture.ContextMenuStrip.Close();
             }
@@ -206,14 +208,7 @@ namespace IrPhotoServ.Tests
                 Application.DoEvents();
 
                 // Mono は自分のクリップボードの画像を読み戻せないので、他のアプリ (xclip) から見る
-                ProcessStartInfo info = new ProcessStartInfo("xclip", "-selection clipboard -t TARGETS -o");
-                info.UseShellExecute = false;
-                info.RedirectStandardOutput = true;
-                using (Process xclip = Process.Start(info))
-                {
-                    while (!xclip.WaitForExit(50)) Application.DoEvents();
-                    Assert.Contains("PIXMAP", xclip.StandardOutput.ReadToEnd());
-                }
+                Assert.Contains("PIXMAP", Ui.Run("xclip", "-selection clipboard -t TARGETS -o"));
             }
         }
     }

@@ -112,16 +112,27 @@ namespace IrPhotoServ.Tests
             return texts;
         }
 
-        /// <summary>利用者のマウス操作を xdotool で X に送り、届いたイベントを処理する</summary>
-        public static void Xdotool(string args)
+        /// <summary>他のプログラム (xclip、xdotool) を、届くイベントを処理しながら走らせ、その出力を返す</summary>
+        public static string Run(string file, string args)
         {
-            using (Process xdotool = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false }))
+            ProcessStartInfo info = new ProcessStartInfo(file, args);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            using (Process process = Process.Start(info))
             {
-                while (!xdotool.WaitForExit(50)) Application.DoEvents();
+                while (!process.WaitForExit(50)) Application.DoEvents();
+                return process.StandardOutput.ReadToEnd();
             }
-            for (DateTime until = DateTime.Now.AddMilliseconds(500); DateTime.Now < until; System.Threading.Thread.Sleep(10))
+        }
+
+        /// <summary>done が成り立つまで (最長 10 秒) イベントを処理する</summary>
+        public static void WaitFor(Func<bool> done)
+        {
+            DateTime limit = DateTime.Now.AddSeconds(10);
+            while (!done() && DateTime.Now < limit)
             {
                 Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
             }
         }
 

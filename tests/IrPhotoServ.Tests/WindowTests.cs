@@ -10,16 +10,6 @@ namespace IrPhotoServ.Tests
     {
         const int WM_QUERYENDSESSION = 0x0011;
 
-        static void WaitFor(Func<bool> done)
-        {
-            DateTime limit = DateTime.Now.AddSeconds(10);
-            while (!done() && DateTime.Now < limit)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-        }
-
         [Fact]
         public void SplashHidesTheTrayIconUntilItCloses()
         {
@@ -32,7 +22,7 @@ namespace IrPhotoServ.Tests
                 Assert.False(form.notifyIcon.Visible);
 
                 DateTime shown = DateTime.Now;
-                WaitFor(() => !splash.Visible);
+                Ui.WaitFor(() => !splash.Visible);
                 Assert.InRange((DateTime.Now - shown).TotalSeconds, 2.5, 5);
                 Assert.True(form.notifyIcon.Visible);
             }
