@@ -744,15 +744,15 @@ namespace IrPhotoServ
             {
                 switch (m.Msg)
                 {
-                    // Two custom window messages sent by other parts of the program: 1029 locks OK
-                    // while a transfer runs, 1028 unlocks it and clears the notice. Senders must
-                    // post these exact numbers.
-                    case 1029:
+                    // Two custom window messages sent by other parts of the program: the session
+                    // start locks OK while a transfer runs, the session end unlocks it and clears
+                    // the notice.
+                    case IrPhotoServ.classes.Define.WM_SESSION_START:
                         btnOK.Enabled = false;
                         statusLabel.ForeColor = Color.Red;
                         statusLabel.Text = "通信中は設定を変更できません！";
                         break;
-                    case 1028:
+                    case IrPhotoServ.classes.Define.WM_SESSION_END:
                         btnOK.Enabled = true;
                         statusLabel.Text = string.Empty;
                         statusLabel.ForeColor = Color.Black;
