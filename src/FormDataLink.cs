@@ -413,7 +413,7 @@ namespace IrPhotoServ
 					{
 						// iInterface is 0 for IrDA and 1 for Bluetooth. iProfile is 0 for FTP, 1
 						// for OPP and 2 for BIP, and is used only with Bluetooth.
-						iInterface = 0;
+						iInterface = Define.INTERFACE_IRDA;
 						if ((string)m_frmSettings.grpInterface.Tag == m_frmSettings.rdoBluetooth.Name)
 						{
 							bRestart = true;
@@ -421,7 +421,7 @@ namespace IrPhotoServ
 					}
 					else
 					{
-						iInterface = 1;
+						iInterface = Define.INTERFACE_BLUETOOTH;
 						if ((string)m_frmSettings.grpInterface.Tag == m_frmSettings.rdoIrDA.Name)
 						{
 							bRestart = true;
@@ -431,17 +431,17 @@ namespace IrPhotoServ
 						if (m_frmSettings.rdoFTP.Checked)
 						{
 							szProfile = m_frmSettings.rdoFTP.Name;
-							iProfile = 0;
+							iProfile = Define.PROFILE_FTP;
 						}
 						else if (m_frmSettings.rdoOPP.Checked)
 						{
 							szProfile = m_frmSettings.rdoOPP.Name;
-							iProfile = 1;
+							iProfile = Define.PROFILE_OPP;
 						}
 						else
 						{
 							szProfile = m_frmSettings.rdoBIP.Name;
-							iProfile = 2;
+							iProfile = Define.PROFILE_BIP;
 						}
 
 						if ((string)m_frmSettings.grpProfile.Tag != szProfile)
@@ -524,7 +524,7 @@ namespace IrPhotoServ
 						else
 						{
 							SessionStatus = SESSION_STATE.DISCONNECT;
-							if (iInterface == 0)
+							if (iInterface == Define.INTERFACE_IRDA)
 								MessageBox.Show(Resources.IRSVR_START_ERROR, "赤外線フォトレシーバー", MessageBoxButtons.OK, MessageBoxIcon.Error);
 							else
 							{
@@ -910,7 +910,7 @@ namespace IrPhotoServ
 						toolItemSettings.Enabled = true;
 
 						//終了理由の表示
-						if ((int)m.WParam == 1)	//1：中断
+						if ((int)m.WParam == Define.SESSION_END_STAT_ABORT)	//1：中断
 						{
 							MessageBox.Show("携帯電話により通信が中断されました。", "赤外線フォトレシーバー", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 						}

@@ -112,9 +112,9 @@ namespace IrPhotoServ
 
                 // These mappings must match the integer codes that StartupMonitor expects:
                 // interface 0 or 1, profile 0, 1 or 2.
-                int nInterface = conf.Interface == Config.COMM_INTERFACE.IrDA ? 0 : 1;
-                int nProfile = conf.Profile == Config.COMM_PROFILE.FTP ? 0 :
-                    (conf.Profile == Config.COMM_PROFILE.OPP ? 1 : 2);
+                int nInterface = conf.Interface == Config.COMM_INTERFACE.IrDA ? Define.INTERFACE_IRDA : Define.INTERFACE_BLUETOOTH;
+                int nProfile = conf.Profile == Config.COMM_PROFILE.FTP ? Define.PROFILE_FTP :
+                    (conf.Profile == Config.COMM_PROFILE.OPP ? Define.PROFILE_OPP : Define.PROFILE_BIP);
                 // The form handle is passed so the monitor can post its WM_USER messages to it.
                 nRet = StartupMonitor(m_mainForm.Handle, nInterface, nProfile);
                 if (nRet == 0)
