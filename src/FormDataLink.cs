@@ -1079,23 +1079,23 @@ namespace IrPhotoServ
 		void Menu_EnableChange()
 		{
 			//両隣（前後）を眺めるかどうか
-			bool bTribute = true;
+			bool bPhotoSelected = true;
 
 			// Assumes a node is selected. The only caller is AfterSelect with a non-null node.
 			TreeNode selected = treeView.SelectedNode;
 			if (selected.Parent == null)
 			{
-				bTribute = false;
+				bPhotoSelected = false;
 			}
 
 			//両隣を見れるかどうかのフラグを反映
-			toolItemPrev.Enabled = bTribute;
-			toolItemNext.Enabled = bTribute;
+			toolItemPrev.Enabled = bPhotoSelected;
+			toolItemNext.Enabled = bPhotoSelected;
 
 			//主ウインドウとコンテクストメニューのクリップボードもフラグを反映
-			toolItemClip.Enabled = bTribute;
-			ctxTreeItemClip.Enabled = bTribute;
-			ctxListItemClip.Enabled = bTribute;
+			toolItemClip.Enabled = bPhotoSelected;
+			ctxTreeItemClip.Enabled = bPhotoSelected;
+			ctxListItemClip.Enabled = bPhotoSelected;
 		}
 
 		///-------------------------------------------------------------------------------
