@@ -529,7 +529,6 @@ namespace IrPhotoServ
 							else
 							{
 								MessageBox.Show(Resources.BTSVR_START_ERROR, "赤外線フォトレシーバー", MessageBoxButtons.OK, MessageBoxIcon.Error);
-								Config.GetInstance();
 							}
 						}
 					}

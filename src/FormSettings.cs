@@ -776,11 +776,6 @@ namespace IrPhotoServ
             if (m_bAtFirst)
             {
                 e.Cancel = true;
-                return;
-            }
-            else
-            {
-                return;
             }
         }
 
