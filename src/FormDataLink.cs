@@ -1014,17 +1014,16 @@ namespace IrPhotoServ
 			{
 				//画像のサムネイルを作成する（Mono の画像一覧は追加時に複製しないので、破棄せず渡す）
 				Image thumb = CreateThumnail(imageOrigin);
-				{
-					//サムネイルを、リスト・ビュー用の画像一覧に登録する
-					imageListThumb.Images.Add(szFile, thumb);
 
-					//サムネイル一覧に項目を追加する
-					ListViewItem listViewItem = new ListViewItem(szFile, szFile);
-					listViewItem.Tag = szFullPath;
-					listViewItem.Name = szFile;
-					listViewItem.BackColor = Color.Ivory;
-					listView.Items.Add(listViewItem);
-				}
+				//サムネイルを、リスト・ビュー用の画像一覧に登録する
+				imageListThumb.Images.Add(szFile, thumb);
+
+				//サムネイル一覧に項目を追加する
+				ListViewItem listViewItem = new ListViewItem(szFile, szFile);
+				listViewItem.Tag = szFullPath;
+				listViewItem.Name = szFile;
+				listViewItem.BackColor = Color.Ivory;
+				listView.Items.Add(listViewItem);
 			}
 		}
 
